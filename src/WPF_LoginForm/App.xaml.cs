@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace WPF_LoginForm
+{
+    public partial class App : Application
+    {
+    }
+}
