@@ -416,9 +416,9 @@ namespace JalbeVel.View
         }
         /// <summary>
         /// The first used row of the first worksheet supplies the column names, and every later
-        /// used row becomes one data row of strings. A repeated header name makes Columns.Add
-        /// throw, and a data row with more cells than the header row runs past the last column.
-        /// Either failure ends in the caller's catch with an empty grid.
+        /// used row becomes one data row of strings, read by column from the first to the header's
+        /// last, so a blank cell stays blank in its own column. A repeated header name makes
+        /// Columns.Add throw, which ends in the caller's catch with an empty grid.
         /// </summary>
         private DataTable CargarExcelEnDataTable(string rutaArchivo)
         {
@@ -448,7 +448,7 @@ namespace JalbeVel.View
                         // Agregar filas
                         DataRow dataRow = dt.NewRow();
                         int colIndex = 0;
-                        foreach (var cell in row.Cells())
+                        foreach (var cell in row.Cells(1, dt.Columns.Count))
                         {
                             dataRow[colIndex] = cell.Value.ToString();
                             colIndex++;
@@ -529,13 +529,13 @@ namespace JalbeVel.View
                 // must match the DataTable columns exactly.
                 CustomerAdd customer = new CustomerAdd
                 {
-                    address = valorCampo(row, fld7.SelectedItem.ToString()),
+                    address = valorCampo(row, fld6.SelectedItem.ToString()),
                     code = valorCampo(row, fld1.SelectedItem.ToString()),
                     contactname = valorCampo(row, fld2.SelectedItem.ToString()),
                     businessname = valorCampo(row, fld3.SelectedItem.ToString()),
                     email = valorCampo(row, fld4.SelectedItem.ToString()),
                     phone = valorCampo(row, fld5.SelectedItem.ToString()),
-                    cellphone = valorCampo(row, fld6.SelectedItem.ToString()),
+                    cellphone = valorCampo(row, fld7.SelectedItem.ToString()),
                     longitude = valorCampofloat(row, fld8.SelectedItem.ToString()),
                     latitude = valorCampofloat(row, fld9.SelectedItem.ToString()),
 

@@ -549,7 +549,7 @@ namespace JalbeVel.View
                         // Agregar filas de datos
                         var dataRow = dataTable.NewRow();
                         int columnIndex = 0;
-                        foreach (var cell in row.Cells())
+                        foreach (var cell in row.Cells(1, dataTable.Columns.Count))
                         {
                             dataRow[columnIndex] = cell.Value.ToString();
                             columnIndex++;

@@ -337,9 +337,9 @@ namespace JalbeVel.View
                     {
                         var dataRow = dataTable.NewRow();
                         int i = 0;
-                        // Cells are placed by position, so a data row with more cells than the
-                        // header has columns throws when it runs past the last column.
-                        foreach (var cell in row.Cells())
+                        // Cells are read by column, from the first to the header's last, so a
+                        // blank cell stays blank in its own column.
+                        foreach (var cell in row.Cells(1, dataTable.Columns.Count))
                         {
                             // Every cell is stored as text, whatever its Excel type.
                             dataRow[i] = cell.Value.ToString();
