@@ -139,11 +139,19 @@ namespace JalbeVel.View
             SettingsApp._SyncSettings.data.ordersTable = txtOrders.Text;
             SettingsApp._SyncSettings.data.ordersDetailsTable = txtOrdersDetails.Text;
 
-            // Sends the tables first and the connection settings second. If the first call throws,
-            // the settings are not sent, but the in-memory settings have already been changed
-            // above.
-            await Apis.SaveSyncSettingsTable(SettingsApp._SyncTables);
-            await Apis.SaveSyncSetting(SettingsApp._SyncSettings.data);
+            // Sends the tables first and the connection settings second. If a call fails, its
+            // message is shown instead of the confirmation; the in-memory settings keep the
+            // values above.
+            try
+            {
+                await Apis.SaveSyncSettingsTable(SettingsApp._SyncTables);
+                await Apis.SaveSyncSetting(SettingsApp._SyncSettings.data);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             MessageBox.Show("Setting Saved","Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
