@@ -295,8 +295,8 @@ namespace JalbeVel.View
         }
         /// <summary>
         /// Writes each combo's index and its column name back into the settings row at the same
-        /// position, then saves all rows through the API. If there are fewer than nine rows, or
-        /// nothing is selected, the catch stores 0.
+        /// position, then saves all rows through the API. If nothing is selected, the catch stores
+        /// 0; a combo with no settings row at its position is not stored.
         /// </summary>
         private async Task<string> SaveCombos()
         {
@@ -308,7 +308,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[0].ExcelId = 0;
+                if (_Settings.Count > 0) _Settings[0].ExcelId = 0;
             }
             try
             {
@@ -317,7 +317,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[1].ExcelId = 0;
+                if (_Settings.Count > 1) _Settings[1].ExcelId = 0;
             }
             try
             {
@@ -326,7 +326,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[2].ExcelId = 0;
+                if (_Settings.Count > 2) _Settings[2].ExcelId = 0;
             }
             try
             {
@@ -335,7 +335,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[3].ExcelId = 0;
+                if (_Settings.Count > 3) _Settings[3].ExcelId = 0;
             }
             try
             {
@@ -344,7 +344,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[4].ExcelId = 0;
+                if (_Settings.Count > 4) _Settings[4].ExcelId = 0;
             }
             try
             {
@@ -353,7 +353,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[5].ExcelId = 0;
+                if (_Settings.Count > 5) _Settings[5].ExcelId = 0;
 
             }
             try
@@ -363,7 +363,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[6].ExcelId = 0;
+                if (_Settings.Count > 6) _Settings[6].ExcelId = 0;
 
 
             }
@@ -374,7 +374,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[7].ExcelId = 0;
+                if (_Settings.Count > 7) _Settings[7].ExcelId = 0;
 
             }
             try
@@ -384,7 +384,7 @@ namespace JalbeVel.View
             }
             catch (Exception ex)
             {
-                _Settings[8].ExcelId = 0;
+                if (_Settings.Count > 8) _Settings[8].ExcelId = 0;
             }
 
             ApiRest Apis = new ApiRest(SettingsApp.token);

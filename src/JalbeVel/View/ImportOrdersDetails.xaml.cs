@@ -373,7 +373,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[0].ExcelId = 0;
+                if (_Settings.Count > 0) _Settings[0].ExcelId = 0;
             };
             try
             {
@@ -382,7 +382,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[1].ExcelId = 0;
+                if (_Settings.Count > 1) _Settings[1].ExcelId = 0;
             };
             try
             {
@@ -391,7 +391,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[2].ExcelId = 0;
+                if (_Settings.Count > 2) _Settings[2].ExcelId = 0;
             };
             try
             {
@@ -400,7 +400,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[3].ExcelId = 0;
+                if (_Settings.Count > 3) _Settings[3].ExcelId = 0;
             };
             try
             {
@@ -409,7 +409,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[4].ExcelId = 0;
+                if (_Settings.Count > 4) _Settings[4].ExcelId = 0;
             };
             try
             {
@@ -418,7 +418,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[5].ExcelId = 0;
+                if (_Settings.Count > 5) _Settings[5].ExcelId = 0;
             };
             try
             {
@@ -427,7 +427,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[6].ExcelId = 0;
+                if (_Settings.Count > 6) _Settings[6].ExcelId = 0;
             };
             try
             {
@@ -436,7 +436,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[7].ExcelId = 0;
+                if (_Settings.Count > 7) _Settings[7].ExcelId = 0;
             };
             try
             {
@@ -445,7 +445,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[8].ExcelId = 0;
+                if (_Settings.Count > 8) _Settings[8].ExcelId = 0;
             };
             try
             {
@@ -454,7 +454,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[9].ExcelId = 0;
+                if (_Settings.Count > 9) _Settings[9].ExcelId = 0;
             };
             try
             {
@@ -463,7 +463,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[10].ExcelId = 0;
+                if (_Settings.Count > 10) _Settings[10].ExcelId = 0;
             };
             try
             {
@@ -472,7 +472,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[11].ExcelId = 0;
+                if (_Settings.Count > 11) _Settings[11].ExcelId = 0;
             };
             try
             {
@@ -481,7 +481,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[12].ExcelId = 0;
+                if (_Settings.Count > 12) _Settings[12].ExcelId = 0;
             };
             try
             {
@@ -490,7 +490,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[13].ExcelId = 0;
+                if (_Settings.Count > 13) _Settings[13].ExcelId = 0;
             };
             try
             {
@@ -499,7 +499,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[14].ExcelId = 0;
+                if (_Settings.Count > 14) _Settings[14].ExcelId = 0;
             };
             try
             {
@@ -508,7 +508,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[15].ExcelId = 0;
+                if (_Settings.Count > 15) _Settings[15].ExcelId = 0;
             };
             try
             {
@@ -517,7 +517,7 @@ namespace JalbeVel.View
             }
             catch (Exception Ex)
             {
-                _Settings[16].ExcelId = 0;
+                if (_Settings.Count > 16) _Settings[16].ExcelId = 0;
             };
 
             Clases.ApiRest Apis = new Clases.ApiRest(Clases.SettingsApp.token);

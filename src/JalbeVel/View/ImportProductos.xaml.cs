@@ -217,7 +217,7 @@ namespace JalbeVel.View
             }
             catch (Exception)
             {
-                _Settings[0].ExcelId = 0;
+                if (_Settings.Count > 0) _Settings[0].ExcelId = 0;
             }
             try
             {
@@ -226,7 +226,7 @@ namespace JalbeVel.View
             }
             catch (Exception)
             {
-                _Settings[1].ExcelId = 0;
+                if (_Settings.Count > 1) _Settings[1].ExcelId = 0;
             }
             try
             {
@@ -235,7 +235,7 @@ namespace JalbeVel.View
             }
             catch (Exception)
             {
-                _Settings[2].ExcelId = 0;
+                if (_Settings.Count > 2) _Settings[2].ExcelId = 0;
             }
             try
             {
@@ -244,7 +244,7 @@ namespace JalbeVel.View
             }
             catch (Exception)
             {
-                _Settings[3].ExcelId = 0;
+                if (_Settings.Count > 3) _Settings[3].ExcelId = 0;
             }
             try
             {
@@ -253,7 +253,7 @@ namespace JalbeVel.View
             }
             catch (Exception)
             {
-                _Settings[4].ExcelId = 0;
+                if (_Settings.Count > 4) _Settings[4].ExcelId = 0;
             }
 
             return await Apis.SaveSyncSettingsTable(_Settings);

@@ -436,19 +436,19 @@ namespace JalbeVel.View
         {
             // Each entry stores both the combo index and the chosen column name. Index 0 with the
             // name "Skip" means the field is unmapped.
-            try { _Settings[0].ExcelId = fld1.SelectedIndex; _Settings[0].SqlName = fld1.SelectedItem.ToString(); } catch (Exception ex) { _Settings[0].ExcelId = 0; }
-            try { _Settings[1].ExcelId = fld2.SelectedIndex; _Settings[1].SqlName = fld2.SelectedItem.ToString(); } catch (Exception ex) { _Settings[1].ExcelId = 0; }
-            try { _Settings[2].ExcelId = fld3.SelectedIndex; _Settings[2].SqlName = fld3.SelectedItem.ToString(); } catch (Exception ex) { _Settings[2].ExcelId = 0; }
-            try { _Settings[3].ExcelId = fld4.SelectedIndex; _Settings[3].SqlName = fld4.SelectedItem.ToString(); } catch (Exception ex) { _Settings[3].ExcelId = 0; }
-            try { _Settings[4].ExcelId = fld5.SelectedIndex; _Settings[4].SqlName = fld5.SelectedItem.ToString(); } catch (Exception ex) { _Settings[4].ExcelId = 0; }
-            try { _Settings[5].ExcelId = fld6.SelectedIndex; _Settings[5].SqlName = fld6.SelectedItem.ToString(); } catch (Exception ex) { _Settings[5].ExcelId = 0; }
-            try { _Settings[6].ExcelId = fld7.SelectedIndex; _Settings[6].SqlName = fld7.SelectedItem.ToString(); } catch (Exception ex) { _Settings[6].ExcelId = 0; }
-            try { _Settings[7].ExcelId = fld8.SelectedIndex; _Settings[7].SqlName = fld8.SelectedItem.ToString(); } catch (Exception ex) { _Settings[7].ExcelId = 0; }
-            try { _Settings[8].ExcelId = fld9.SelectedIndex; _Settings[8].SqlName = fld9.SelectedItem.ToString(); } catch (Exception ex) { _Settings[8].ExcelId = 0; }
-            try { _Settings[9].ExcelId = fld10.SelectedIndex; _Settings[9].SqlName = fld10.SelectedItem.ToString(); } catch (Exception ex) { _Settings[9].ExcelId = 0; }
-            try { _Settings[10].ExcelId = fld11.SelectedIndex; _Settings[10].SqlName = fld11.SelectedItem.ToString(); } catch (Exception ex) { _Settings[10].ExcelId = 0; }
-            try { _Settings[11].ExcelId = fld12.SelectedIndex; _Settings[11].SqlName = fld12.SelectedItem.ToString(); } catch (Exception ex) { _Settings[11].ExcelId = 0; }
-            try { _Settings[12].ExcelId = fld13.SelectedIndex; _Settings[12].SqlName = fld13.SelectedItem.ToString(); } catch (Exception ex) { _Settings[12].ExcelId = 0; }
+            try { _Settings[0].ExcelId = fld1.SelectedIndex; _Settings[0].SqlName = fld1.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 0) _Settings[0].ExcelId = 0; }
+            try { _Settings[1].ExcelId = fld2.SelectedIndex; _Settings[1].SqlName = fld2.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 1) _Settings[1].ExcelId = 0; }
+            try { _Settings[2].ExcelId = fld3.SelectedIndex; _Settings[2].SqlName = fld3.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 2) _Settings[2].ExcelId = 0; }
+            try { _Settings[3].ExcelId = fld4.SelectedIndex; _Settings[3].SqlName = fld4.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 3) _Settings[3].ExcelId = 0; }
+            try { _Settings[4].ExcelId = fld5.SelectedIndex; _Settings[4].SqlName = fld5.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 4) _Settings[4].ExcelId = 0; }
+            try { _Settings[5].ExcelId = fld6.SelectedIndex; _Settings[5].SqlName = fld6.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 5) _Settings[5].ExcelId = 0; }
+            try { _Settings[6].ExcelId = fld7.SelectedIndex; _Settings[6].SqlName = fld7.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 6) _Settings[6].ExcelId = 0; }
+            try { _Settings[7].ExcelId = fld8.SelectedIndex; _Settings[7].SqlName = fld8.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 7) _Settings[7].ExcelId = 0; }
+            try { _Settings[8].ExcelId = fld9.SelectedIndex; _Settings[8].SqlName = fld9.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 8) _Settings[8].ExcelId = 0; }
+            try { _Settings[9].ExcelId = fld10.SelectedIndex; _Settings[9].SqlName = fld10.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 9) _Settings[9].ExcelId = 0; }
+            try { _Settings[10].ExcelId = fld11.SelectedIndex; _Settings[10].SqlName = fld11.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 10) _Settings[10].ExcelId = 0; }
+            try { _Settings[11].ExcelId = fld12.SelectedIndex; _Settings[11].SqlName = fld12.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 11) _Settings[11].ExcelId = 0; }
+            try { _Settings[12].ExcelId = fld13.SelectedIndex; _Settings[12].SqlName = fld13.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 12) _Settings[12].ExcelId = 0; }
             var retorno = "";
             // A new client is built with the current token for this save.
             ApiRest Apis = new ApiRest(SettingsApp.token);
