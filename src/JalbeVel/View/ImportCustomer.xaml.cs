@@ -393,7 +393,7 @@ namespace JalbeVel.View
         }
         /// <summary>
         /// On any failure the grid is bound to an empty table rather than left showing the previous
-        /// data. The combos are rebuilt in both cases.
+        /// data, and the failure's message is shown. The combos are rebuilt in both cases.
         /// </summary>
         private void btnConectar_Click(object sender, RoutedEventArgs e)
         {
@@ -410,7 +410,7 @@ namespace JalbeVel.View
             {
                 dataTable = new DataTable();
                 this.gridCustomers.ItemsSource = this.dataTable.DefaultView;
-
+                MessageBox.Show(ex.Message);
             }
             this.CargarCombos();
         }
@@ -418,7 +418,7 @@ namespace JalbeVel.View
         /// The first used row of the first worksheet supplies the column names, and every later
         /// used row becomes one data row of strings, read by column from the first to the header's
         /// last, so a blank cell stays blank in its own column. A repeated header name makes
-        /// Columns.Add throw, which ends in the caller's catch with an empty grid.
+        /// Columns.Add throw, which ends in the caller's catch with an empty grid and its message.
         /// </summary>
         private DataTable CargarExcelEnDataTable(string rutaArchivo)
         {
@@ -491,7 +491,7 @@ namespace JalbeVel.View
                 {
                     dataTable = new DataTable();
                     this.gridCustomers.ItemsSource = this.dataTable.DefaultView;
-
+                    MessageBox.Show(ex.Message);
                 }
                 this.CargarCombos();
             }
@@ -518,39 +518,39 @@ namespace JalbeVel.View
                 return;
             }
 
-            // The mapping is saved before any rows are read, so it is stored even if the upload
-            // later fails.
-            await SaveCombos();
-            MostrarLoader();
-            exportar = new List<CustomerAdd>();
-            foreach (DataRow row in dataTable.Rows)
-            {
-                // Every field is looked up by the column name shown in its combo, so the names
-                // must match the DataTable columns exactly.
-                CustomerAdd customer = new CustomerAdd
-                {
-                    address = valorCampo(row, fld6.SelectedItem.ToString()),
-                    code = valorCampo(row, fld1.SelectedItem.ToString()),
-                    contactname = valorCampo(row, fld2.SelectedItem.ToString()),
-                    businessname = valorCampo(row, fld3.SelectedItem.ToString()),
-                    email = valorCampo(row, fld4.SelectedItem.ToString()),
-                    phone = valorCampo(row, fld5.SelectedItem.ToString()),
-                    cellphone = valorCampo(row, fld7.SelectedItem.ToString()),
-                    longitude = valorCampofloat(row, fld8.SelectedItem.ToString()),
-                    latitude = valorCampofloat(row, fld9.SelectedItem.ToString()),
-
-                };
-                exportar.Add(customer);
-            }
-            // Upload errors are swallowed here, and the loader is hidden whether or not the sync
-            // succeeded.
+            // A failed save, a cell that is not a number or a failed upload stops the import and
+            // shows its message; the loader is hidden either way.
             try
             {
+                // The mapping is saved before any rows are read, so it is stored even if the upload
+                // later fails.
+                await SaveCombos();
+                MostrarLoader();
+                exportar = new List<CustomerAdd>();
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    // Every field is looked up by the column name shown in its combo, so the names
+                    // must match the DataTable columns exactly.
+                    CustomerAdd customer = new CustomerAdd
+                    {
+                        address = valorCampo(row, fld6.SelectedItem.ToString()),
+                        code = valorCampo(row, fld1.SelectedItem.ToString()),
+                        contactname = valorCampo(row, fld2.SelectedItem.ToString()),
+                        businessname = valorCampo(row, fld3.SelectedItem.ToString()),
+                        email = valorCampo(row, fld4.SelectedItem.ToString()),
+                        phone = valorCampo(row, fld5.SelectedItem.ToString()),
+                        cellphone = valorCampo(row, fld7.SelectedItem.ToString()),
+                        longitude = valorCampofloat(row, fld8.SelectedItem.ToString()),
+                        latitude = valorCampofloat(row, fld9.SelectedItem.ToString()),
+
+                    };
+                    exportar.Add(customer);
+                }
                 await Apis.SyncCustomers(exportar);
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                MessageBox.Show(ex.Message);
             }
 
             this.OcultarLoader();
@@ -572,14 +572,14 @@ namespace JalbeVel.View
             return dato;
         }
         /// <summary>
-        /// Returns 0 for "Skip". Text values are parsed with the current culture, so "12.5" and
-        /// "12,5" are read according to the machine's regional settings. DBNull or text that is not
-        /// a number throws.
+        /// Returns 0 for "Skip" and for a blank or DBNull cell. Text values are parsed with the
+        /// current culture, so "12.5" and "12,5" are read according to the machine's regional
+        /// settings. Text that is not a number throws.
         /// </summary>
         private double valorCampofloat(DataRow row, string campo)
         {
             double dato = 0;
-            if (campo == "Skip")
+            if (campo == "Skip" || string.IsNullOrWhiteSpace(row[campo].ToString()))
                 return dato;
             dato = Convert.ToDouble(row[campo]);
             return dato;

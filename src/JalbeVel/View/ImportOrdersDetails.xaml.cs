@@ -279,6 +279,7 @@ namespace JalbeVel.View
             {
                 dataTable = new System.Data.DataTable();
                 gridCustomers.ItemsSource = dataTable.DefaultView;
+                MessageBox.Show(Ex.Message);
             }
             CargarCombos();
         }
@@ -359,6 +360,7 @@ namespace JalbeVel.View
                 {
                     dataTable = new System.Data.DataTable();
                     gridCustomers.ItemsSource = dataTable.DefaultView;
+                    MessageBox.Show(Ex.Message);
                 }
                 CargarCombos();
             }
@@ -580,39 +582,40 @@ namespace JalbeVel.View
                 return;
             }
 
-            await SaveCombos();
-            MostrarLoader();
-            exportar = new List<OrderDViewModelImport>();
-            foreach (DataRow row in dataTable.Rows)
-            {
-                var orderLine = new OrderDViewModelImport
-                {
-                    orderno = valorCampo(row, fld1.SelectedItem.ToString()),
-                    fecha = valorCampo(row, fld2.SelectedItem.ToString()),
-                    customercode = valorCampo(row, fld3.SelectedItem.ToString()),
-                    phone = valorCampo(row, fld4.SelectedItem.ToString()),
-                    cell = valorCampo(row, fld5.SelectedItem.ToString()),
-                    contactname = valorCampo(row, fld6.SelectedItem.ToString()),
-                    bussinesname = valorCampo(row, fld7.SelectedItem.ToString()),
-                    address = valorCampo(row, fld8.SelectedItem.ToString()),
-                    city = valorCampo(row, fld9.SelectedItem.ToString()),
-                    state = valorCampo(row, fld10.SelectedItem.ToString()),
-                    country = valorCampo(row, fld11.SelectedItem.ToString()),
-                    zipcode = valorCampo(row, fld12.SelectedItem.ToString()),
-                    orderedtotal = valorCamposfloat(row, fld13.SelectedItem.ToString()),
-                    sku = valorCampo(row, fld14.SelectedItem.ToString()),
-                    nombre = valorCampo(row, fld15.SelectedItem.ToString()),
-                    qty = valorCamposfloat(row, fld16.SelectedItem.ToString()),
-                    price = valorCamposfloat(row, fld17.SelectedItem.ToString()),
-                };
-                exportar.Add( orderLine );
-            }
             try
             {
+                await SaveCombos();
+                MostrarLoader();
+                exportar = new List<OrderDViewModelImport>();
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    var orderLine = new OrderDViewModelImport
+                    {
+                        orderno = valorCampo(row, fld1.SelectedItem.ToString()),
+                        fecha = valorCampo(row, fld2.SelectedItem.ToString()),
+                        customercode = valorCampo(row, fld3.SelectedItem.ToString()),
+                        phone = valorCampo(row, fld4.SelectedItem.ToString()),
+                        cell = valorCampo(row, fld5.SelectedItem.ToString()),
+                        contactname = valorCampo(row, fld6.SelectedItem.ToString()),
+                        bussinesname = valorCampo(row, fld7.SelectedItem.ToString()),
+                        address = valorCampo(row, fld8.SelectedItem.ToString()),
+                        city = valorCampo(row, fld9.SelectedItem.ToString()),
+                        state = valorCampo(row, fld10.SelectedItem.ToString()),
+                        country = valorCampo(row, fld11.SelectedItem.ToString()),
+                        zipcode = valorCampo(row, fld12.SelectedItem.ToString()),
+                        orderedtotal = valorCamposfloat(row, fld13.SelectedItem.ToString()),
+                        sku = valorCampo(row, fld14.SelectedItem.ToString()),
+                        nombre = valorCampo(row, fld15.SelectedItem.ToString()),
+                        qty = valorCamposfloat(row, fld16.SelectedItem.ToString()),
+                        price = valorCamposfloat(row, fld17.SelectedItem.ToString()),
+                    };
+                    exportar.Add( orderLine );
+                }
                 await Apis.SyncOrderDetails(exportar);
-            } catch (Exception Ex)
+            }
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
             OcultarLoader();
         }

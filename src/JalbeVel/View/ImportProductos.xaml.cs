@@ -265,9 +265,10 @@ namespace JalbeVel.View
             {
                 dataTable = ObtenerDatos();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 dataTable = new DataTable();
+                MessageBox.Show(ex.Message);
             }
             this.gridProductos.ItemsSource = this.dataTable.DefaultView;
             this.CargarCombos();
@@ -327,9 +328,10 @@ namespace JalbeVel.View
                 {
                     dataTable = CargarExcelEnDataTable(openFileDialog.FileName);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     dataTable = new DataTable();
+                    MessageBox.Show(ex.Message);
                 }
                 this.gridProductos.ItemsSource = this.dataTable.DefaultView;
                 this.CargarCombos();
@@ -350,28 +352,30 @@ namespace JalbeVel.View
                 return;
             }
 
-            await SaveCombos();
-            MostrarLoader();
-            exportar = new List<ProductAdd>();
-            foreach (DataRow row in dataTable.Rows)
-            {
-                ProductAdd product = new ProductAdd
-                {
-                    sku = valorCampo(row, fld1.SelectedItem.ToString()),
-                    name = valorCampo(row, fld2.SelectedItem.ToString()),
-                    barcode = valorCampo(row, fld3.SelectedItem.ToString()),
-                    price = valorCampofloat(row, fld4.SelectedItem.ToString()),
-                    um = valorCampo(row, fld5.SelectedItem.ToString()),
-                };
-                exportar.Add(product);
-            }
+            // A failed save, a price that is not a number or a failed upload stops the import and
+            // shows its message; the loader is hidden either way.
             try
             {
+                await SaveCombos();
+                MostrarLoader();
+                exportar = new List<ProductAdd>();
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    ProductAdd product = new ProductAdd
+                    {
+                        sku = valorCampo(row, fld1.SelectedItem.ToString()),
+                        name = valorCampo(row, fld2.SelectedItem.ToString()),
+                        barcode = valorCampo(row, fld3.SelectedItem.ToString()),
+                        price = valorCampofloat(row, fld4.SelectedItem.ToString()),
+                        um = valorCampo(row, fld5.SelectedItem.ToString()),
+                    };
+                    exportar.Add(product);
+                }
                 await Apis.SyncProducts(exportar);
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                MessageBox.Show(ex.Message);
             }
 
             this.OcultarLoader();
@@ -390,12 +394,13 @@ namespace JalbeVel.View
             return dato;
         }
         /// <summary>
-        /// Returns 0 for "Skip"; text is parsed with the current culture.
+        /// Returns 0 for "Skip" and for a blank or DBNull cell; text is parsed with the current
+        /// culture.
         /// </summary>
         private double valorCampofloat(DataRow row, string campo)
         {
             double dato = 0;
-            if (campo == "Skip")
+            if (campo == "Skip" || string.IsNullOrWhiteSpace(row[campo].ToString()))
                 return dato;
             dato = Convert.ToDouble(row[campo]);
             return dato;

@@ -215,6 +215,7 @@ namespace JalbeVel.View
             {
                 dataTable = new DataTable();
                 gridCustomers.ItemsSource = dataTable.DefaultView;
+                MessageBox.Show(ex.Message);
             }
             // The combos are rebuilt after every load attempt, including a failed one, so they
             // always match the current table's columns.
@@ -261,7 +262,7 @@ namespace JalbeVel.View
             catch (Exception ex)
             {
                 // Only the original message survives, behind a fixed prefix. The button handler
-                // catches this and shows an empty grid.
+                // catches this, shows an empty grid and shows the message.
                 throw new Exception("Error al obtener datos de la base de datos: " + ex.Message);
             }
 
@@ -296,8 +297,8 @@ namespace JalbeVel.View
                 try
                 {
                     dataTable = new DataTable();
-                    // If the file cannot be read, the catch leaves an empty table in the grid, and
-                    // the combos are rebuilt from it.
+                    // If the file cannot be read, the catch leaves an empty table in the grid and
+                    // shows why, and the combos are rebuilt from it.
                     dataTable = CargarExcelEnDataTable(rutaArchivo);
                     gridCustomers.ItemsSource = dataTable.DefaultView;
                 }
@@ -305,6 +306,7 @@ namespace JalbeVel.View
                 {
                     dataTable = new DataTable();
                     gridCustomers.ItemsSource = dataTable.DefaultView;
+                    MessageBox.Show(ex.Message);
                 }
                 CargarCombos();
             }
@@ -371,39 +373,43 @@ namespace JalbeVel.View
                 MessageBox.Show(Aplicacion.getLang(61, "Fields Required for Import"));
                 return;
             }
-            // The mapping is saved before the loader appears and before any order is built, so it
-            // is stored even if the send later fails.
-            await SaveCombos();
-            MostrarLoader();
-            exportar = new List<OrderCViewModelImport>();
-            // Each grid row becomes one order, with every field taken as text.
-            foreach (DataRow row in dataTable.Rows)
-            {
-                OrderCViewModelImport exportar1 = new OrderCViewModelImport
-                {
-                    orderno = valorCampo(row, fld1.SelectedItem.ToString()),
-                    fecha = valorCampo(row, fld2.SelectedItem.ToString()),
-                    customercode = valorCampo(row, fld3.SelectedItem.ToString()),
-
-                    phone = valorCampo(row, fld4.SelectedItem.ToString()),
-                    cell = valorCampo(row, fld5.SelectedItem.ToString()),
-                    contactname = valorCampo(row, fld6.SelectedItem.ToString()),
-                    bussinesname = valorCampo(row, fld7.SelectedItem.ToString()),
-                    address = valorCampo(row, fld8.SelectedItem.ToString()),
-                    city = valorCampo(row, fld9.SelectedItem.ToString()),
-                    state = valorCampo(row, fld10.SelectedItem.ToString()),
-                    country = valorCampo(row, fld11.SelectedItem.ToString()),
-                    zipcode = valorCampo(row, fld12.SelectedItem.ToString()),
-                    orderedtotal = valorCampo(row, fld13.SelectedItem.ToString())
-                };
-                exportar.Add(exportar1);
-            }
+            // A failed save or a failed upload stops the import and shows its message, and the
+            // loader is hidden either way.
             try
             {
-                // A failure while sending is swallowed here, so the loader below is still hidden.
+                // The mapping is saved before the loader appears and before any order is built,
+                // so it is stored even if the send later fails.
+                await SaveCombos();
+                MostrarLoader();
+                exportar = new List<OrderCViewModelImport>();
+                // Each grid row becomes one order, with every field taken as text.
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    OrderCViewModelImport exportar1 = new OrderCViewModelImport
+                    {
+                        orderno = valorCampo(row, fld1.SelectedItem.ToString()),
+                        fecha = valorCampo(row, fld2.SelectedItem.ToString()),
+                        customercode = valorCampo(row, fld3.SelectedItem.ToString()),
+
+                        phone = valorCampo(row, fld4.SelectedItem.ToString()),
+                        cell = valorCampo(row, fld5.SelectedItem.ToString()),
+                        contactname = valorCampo(row, fld6.SelectedItem.ToString()),
+                        bussinesname = valorCampo(row, fld7.SelectedItem.ToString()),
+                        address = valorCampo(row, fld8.SelectedItem.ToString()),
+                        city = valorCampo(row, fld9.SelectedItem.ToString()),
+                        state = valorCampo(row, fld10.SelectedItem.ToString()),
+                        country = valorCampo(row, fld11.SelectedItem.ToString()),
+                        zipcode = valorCampo(row, fld12.SelectedItem.ToString()),
+                        orderedtotal = valorCampo(row, fld13.SelectedItem.ToString())
+                    };
+                    exportar.Add(exportar1);
+                }
                 await Apis.SyncOrderSimple(exportar);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
             OcultarLoader();
         }
 
