@@ -415,10 +415,12 @@ namespace JalbeVel.View
             this.CargarCombos();
         }
         /// <summary>
-        /// The first used row of the first worksheet supplies the column names, and every later
-        /// used row becomes one data row of strings, read by column from the first to the header's
-        /// last, so a blank cell stays blank in its own column. A repeated header name makes
-        /// Columns.Add throw, which ends in the caller's catch with an empty grid and its message.
+        /// The first used row of the first worksheet supplies the column names, read by column
+        /// from the first to its last used cell, and every later used row becomes one data row of
+        /// strings, read by column from the first to the header's last, so a blank cell stays in
+        /// its own column (a blank header cell gets DataTable's name ColumnN). A repeated header
+        /// name makes Columns.Add throw, which ends in the caller's catch with an empty grid and
+        /// its message.
         /// </summary>
         private DataTable CargarExcelEnDataTable(string rutaArchivo)
         {
@@ -435,7 +437,7 @@ namespace JalbeVel.View
                     if (primeraFila)
                     {
                         // Crear columnas del DataTable
-                        foreach (var cell in row.Cells())
+                        foreach (var cell in row.Cells(1, row.LastCellUsed().Address.ColumnNumber))
                         {
                             // Values are added as text, so the numbers in coordinate columns are
                             // parsed later by valorCampofloat.

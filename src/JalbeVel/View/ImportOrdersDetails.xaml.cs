@@ -539,8 +539,8 @@ namespace JalbeVel.View
                 {
                     if (isFirstRow)
                     {
-                        // Agregar encabezados
-                        foreach (var cell in row.Cells())
+                        // Agregar encabezados, por columna: uno vacío queda como ColumnN
+                        foreach (var cell in row.Cells(1, row.LastCellUsed().Address.ColumnNumber))
                         {
                             dataTable.Columns.Add(cell.Value.ToString());
                         }

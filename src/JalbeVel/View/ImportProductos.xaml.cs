@@ -274,9 +274,11 @@ namespace JalbeVel.View
             this.CargarCombos();
         }
         /// <summary>
-        /// The first used row of the first worksheet supplies the column names. Each later used row
-        /// is read by column, from the first to the header's last, so a blank cell stays blank in
-        /// its own column; cells beyond the header's columns are not read.
+        /// The first used row of the first worksheet supplies the column names, read by column from
+        /// the first to its last used cell, so a blank header cell keeps its place under DataTable's
+        /// name ColumnN. Each later used row is read by column, from the first to the header's
+        /// last, so a blank cell stays blank in its own column; cells beyond the header's columns
+        /// are not read.
         /// </summary>
         private DataTable CargarExcelEnDataTable(string rutaArchivo)
         {
@@ -292,7 +294,7 @@ namespace JalbeVel.View
                 {
                     if (primeraFila)
                     {
-                        foreach (var cell in row.Cells())
+                        foreach (var cell in row.Cells(1, row.LastCellUsed().Address.ColumnNumber))
                         {
                             dt.Columns.Add(cell.Value.ToString());
                         }

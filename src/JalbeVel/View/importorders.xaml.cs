@@ -327,10 +327,11 @@ namespace JalbeVel.View
                 {
                     if (esPrimeraFila)
                     {
-                        foreach (var cell in row.Cells())
+                        foreach (var cell in row.Cells(1, row.LastCellUsed().Address.ColumnNumber))
                         {
-                            // A header cell becomes a column name. Two header cells with the same
-                            // text make DataTable reject the second one.
+                            // A header cell becomes a column name, read by column so a blank one
+                            // keeps its place as ColumnN. Two header cells with the same text make
+                            // DataTable reject the second one.
                             dataTable.Columns.Add(cell.Value.ToString());
                         }
                         esPrimeraFila = false;
