@@ -613,9 +613,9 @@ namespace JalbeVel.View
                 }
                 await Apis.SyncOrderDetails(exportar);
             }
-            catch (Exception ex)
+            catch (Exception Ex)
             {
-                MessageBox.Show(ex.Message);
+                MessageBox.Show(Ex.Message);
             }
             OcultarLoader();
         }
