@@ -53,7 +53,7 @@ namespace JalbeVel.View
 
             this.btnConectar.Content = Aplicacion.getLang(23, "Connect to Database");
             this.btnLeerExcel.Content = Aplicacion.getLang(24, "Read Excel File");
-            this.btnLeerExcel_Copiar.Content = Aplicacion.getLang(25, "Import");
+            this.btnImportar.Content = Aplicacion.getLang(25, "Import");
             this.lblFields.Content = Aplicacion.getLang(12, "Fields to Import");
             this.lblfld1.Content = Aplicacion.getLang(26, "Code");
             this.lblfld2.Content = Aplicacion.getLang(27, "Contact Name");
@@ -507,7 +507,7 @@ namespace JalbeVel.View
         /// Code, Contact Name, Business Name and the seventh combo must all be mapped to a column,
         /// not "Skip". Otherwise nothing is saved or sent.
         /// </summary>
-        private async void btnLeerExcel_Copiar_Click(object sender, RoutedEventArgs e)
+        private async void btnImportar_Click(object sender, RoutedEventArgs e)
         {
             int validar = 0;
             if (fld1.SelectedIndex != 0) validar += 1;

@@ -44,7 +44,7 @@ namespace JalbeVel.View
             this.Title = Aplicacion.getLang(10, "Orders");
             btnConectar.Content = Aplicacion.getLang(23, "Connect to Database");
             btnLeerExcel.Content = Aplicacion.getLang(24, "Read Excel File");
-            btnLeerExcel_Copiar.Content = Aplicacion.getLang(25, "Import");
+            btnImportar.Content = Aplicacion.getLang(25, "Import");
             lblFields.Content = Aplicacion.getLang(12, "Fields to Import");
             lblfld1.Content = Aplicacion.getLang(39, "Order No");
             lblfld2.Content = Aplicacion.getLang(40, "Date");
@@ -356,7 +356,7 @@ namespace JalbeVel.View
             return dataTable;
         }
 
-        private async void btnLeerExcel_Copiar_Click(object sender, RoutedEventArgs e)
+        private async void btnImportar_Click(object sender, RoutedEventArgs e)
         {
             // The required fields are Order No, Date, Customer Code, Phone, Contact Name, Business
             // Name and Address. The count must reach exactly 7, so each of these seven combos must

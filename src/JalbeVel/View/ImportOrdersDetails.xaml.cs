@@ -40,7 +40,7 @@ namespace JalbeVel.View
             Title = Aplicacion.getLang(11, "Orders");
             btnConectar.Content = Aplicacion.getLang(23, "Connect to Database");
             btnLeerExcel.Content = Aplicacion.getLang(24, "Read Excel File");
-            btnLeerExcel_Copiar.Content = Aplicacion.getLang(25, "Import");
+            btnImportar.Content = Aplicacion.getLang(25, "Import");
             lblFields.Content = Aplicacion.getLang(12, "Fields to Import");
             lblfld1.Content = Aplicacion.getLang(39, "Order No");
             lblfld2.Content = Aplicacion.getLang(40, "Date");
@@ -564,7 +564,7 @@ namespace JalbeVel.View
             return dataTable;
         }
 
-        private async void btnLeerExcel_Copiar_Click(object sender, RoutedEventArgs e)
+        private async void btnImportar_Click(object sender, RoutedEventArgs e)
         {
             int validar = 0;
             if (fld1.SelectedIndex != 0) validar++;
