@@ -209,12 +209,12 @@ namespace JalbeVel.View
                 dataTable = ObtenerDatos();
                 // The grid shows a view of the table, so the combos and the import both read the
                 // same dataTable.
-                gridCustomers.ItemsSource = dataTable.DefaultView;
+                gridOrders.ItemsSource = dataTable.DefaultView;
             }
             catch (Exception ex)
             {
                 dataTable = new DataTable();
-                gridCustomers.ItemsSource = dataTable.DefaultView;
+                gridOrders.ItemsSource = dataTable.DefaultView;
                 MessageBox.Show(ex.Message);
             }
             // The combos are rebuilt after every load attempt, including a failed one, so they
@@ -300,12 +300,12 @@ namespace JalbeVel.View
                     // If the file cannot be read, the catch leaves an empty table in the grid and
                     // shows why, and the combos are rebuilt from it.
                     dataTable = CargarExcelEnDataTable(rutaArchivo);
-                    gridCustomers.ItemsSource = dataTable.DefaultView;
+                    gridOrders.ItemsSource = dataTable.DefaultView;
                 }
                 catch (Exception ex)
                 {
                     dataTable = new DataTable();
-                    gridCustomers.ItemsSource = dataTable.DefaultView;
+                    gridOrders.ItemsSource = dataTable.DefaultView;
                     MessageBox.Show(ex.Message);
                 }
                 CargarCombos();

@@ -273,12 +273,12 @@ namespace JalbeVel.View
 
                 dataTable = new System.Data.DataTable();
                 dataTable = ObtenerDatos();
-                gridCustomers.ItemsSource = dataTable.DefaultView;
+                gridOrdersDetails.ItemsSource = dataTable.DefaultView;
             }
             catch (Exception Ex)
             {
                 dataTable = new System.Data.DataTable();
-                gridCustomers.ItemsSource = dataTable.DefaultView;
+                gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                 MessageBox.Show(Ex.Message);
             }
             CargarCombos();
@@ -354,12 +354,12 @@ namespace JalbeVel.View
                 {
                     dataTable = new System.Data.DataTable();
                     dataTable = CargarExcelEnDataTable(filePath);
-                    gridCustomers.ItemsSource = dataTable.DefaultView;
+                    gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                 }
                 catch (Exception Ex)
                 {
                     dataTable = new System.Data.DataTable();
-                    gridCustomers.ItemsSource = dataTable.DefaultView;
+                    gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                     MessageBox.Show(Ex.Message);
                 }
                 CargarCombos();
