@@ -386,7 +386,7 @@ namespace JalbeVel.View
                 // Each grid row becomes one order, with every field taken as text.
                 foreach (DataRow row in dataTable.Rows)
                 {
-                    OrderCViewModelImport exportar1 = new OrderCViewModelImport
+                    OrderCViewModelImport order = new OrderCViewModelImport
                     {
                         orderno = valorCampo(row, fld1.SelectedItem.ToString()),
                         fecha = valorCampo(row, fld2.SelectedItem.ToString()),
@@ -403,7 +403,7 @@ namespace JalbeVel.View
                         zipcode = valorCampo(row, fld12.SelectedItem.ToString()),
                         orderedtotal = valorCampo(row, fld13.SelectedItem.ToString())
                     };
-                    exportar.Add(exportar1);
+                    exportar.Add(order);
                 }
                 await Apis.SyncOrderSimple(exportar);
             }
@@ -456,11 +456,9 @@ namespace JalbeVel.View
             try { _Settings[10].ExcelId = fld11.SelectedIndex; _Settings[10].SqlName = fld11.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 10) _Settings[10].ExcelId = 0; }
             try { _Settings[11].ExcelId = fld12.SelectedIndex; _Settings[11].SqlName = fld12.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 11) _Settings[11].ExcelId = 0; }
             try { _Settings[12].ExcelId = fld13.SelectedIndex; _Settings[12].SqlName = fld13.SelectedItem.ToString(); } catch (Exception ex) { if (_Settings.Count > 12) _Settings[12].ExcelId = 0; }
-            var retorno = "";
             // A new client is built with the current token for this save.
             ApiRest Apis = new ApiRest(SettingsApp.token);
-            retorno = await Apis.SaveSyncSettingsTable(_Settings);
-            return retorno;
+            return await Apis.SaveSyncSettingsTable(_Settings);
         }
         #endregion
     }
