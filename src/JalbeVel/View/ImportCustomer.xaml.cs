@@ -303,7 +303,7 @@ namespace JalbeVel.View
 
             try
             {
-                _Settings[0].ExcelId = this.fld1.SelectedIndex; ;
+                _Settings[0].ExcelId = this.fld1.SelectedIndex;
                 _Settings[0].SqlName = this.fld1.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -312,7 +312,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[1].ExcelId = this.fld2.SelectedIndex; ;
+                _Settings[1].ExcelId = this.fld2.SelectedIndex;
                 _Settings[1].SqlName = this.fld2.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -321,7 +321,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[2].ExcelId = this.fld3.SelectedIndex; ;
+                _Settings[2].ExcelId = this.fld3.SelectedIndex;
                 _Settings[2].SqlName = this.fld3.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -330,7 +330,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[3].ExcelId = this.fld4.SelectedIndex; ;
+                _Settings[3].ExcelId = this.fld4.SelectedIndex;
                 _Settings[3].SqlName = this.fld4.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -339,7 +339,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[4].ExcelId = this.fld5.SelectedIndex; ;
+                _Settings[4].ExcelId = this.fld5.SelectedIndex;
                 _Settings[4].SqlName = this.fld5.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -348,7 +348,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[5].ExcelId = this.fld6.SelectedIndex; ;
+                _Settings[5].ExcelId = this.fld6.SelectedIndex;
                 _Settings[5].SqlName = this.fld6.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -358,7 +358,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[6].ExcelId = this.fld7.SelectedIndex; ;
+                _Settings[6].ExcelId = this.fld7.SelectedIndex;
                 _Settings[6].SqlName = this.fld7.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -369,7 +369,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[7].ExcelId = this.fld8.SelectedIndex; ;
+                _Settings[7].ExcelId = this.fld8.SelectedIndex;
                 _Settings[7].SqlName = this.fld8.SelectedItem.ToString();
             }
             catch (Exception ex)
@@ -379,7 +379,7 @@ namespace JalbeVel.View
             }
             try
             {
-                _Settings[8].ExcelId = this.fld9.SelectedIndex; ;
+                _Settings[8].ExcelId = this.fld9.SelectedIndex;
                 _Settings[8].SqlName = this.fld9.SelectedItem.ToString();
             }
             catch (Exception ex)

@@ -376,7 +376,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 0) _Settings[0].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[1].ExcelId = fld2.SelectedIndex;
@@ -385,7 +385,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 1) _Settings[1].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[2].ExcelId = fld3.SelectedIndex;
@@ -394,7 +394,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 2) _Settings[2].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[3].ExcelId = fld4.SelectedIndex;
@@ -403,7 +403,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 3) _Settings[3].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[4].ExcelId = fld5.SelectedIndex;
@@ -412,7 +412,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 4) _Settings[4].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[5].ExcelId = fld6.SelectedIndex;
@@ -421,7 +421,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 5) _Settings[5].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[6].ExcelId = fld7.SelectedIndex;
@@ -430,7 +430,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 6) _Settings[6].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[7].ExcelId = fld8.SelectedIndex;
@@ -439,7 +439,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 7) _Settings[7].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[8].ExcelId = fld9.SelectedIndex;
@@ -448,7 +448,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 8) _Settings[8].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[9].ExcelId = fld10.SelectedIndex;
@@ -457,7 +457,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 9) _Settings[9].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[10].ExcelId = fld11.SelectedIndex;
@@ -466,7 +466,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 10) _Settings[10].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[11].ExcelId = fld12.SelectedIndex;
@@ -475,7 +475,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 11) _Settings[11].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[12].ExcelId = fld13.SelectedIndex;
@@ -484,7 +484,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 12) _Settings[12].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[13].ExcelId = fld14.SelectedIndex;
@@ -493,7 +493,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 13) _Settings[13].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[14].ExcelId = fld15.SelectedIndex;
@@ -502,7 +502,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 14) _Settings[14].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[15].ExcelId = fld16.SelectedIndex;
@@ -511,7 +511,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 15) _Settings[15].ExcelId = 0;
-            };
+            }
             try
             {
                 _Settings[16].ExcelId = fld17.SelectedIndex;
@@ -520,7 +520,7 @@ namespace JalbeVel.View
             catch (Exception Ex)
             {
                 if (_Settings.Count > 16) _Settings[16].ExcelId = 0;
-            };
+            }
 
             Clases.ApiRest Apis = new Clases.ApiRest(Clases.SettingsApp.token);
             return await Apis.SaveSyncSettingsTable(_Settings);
