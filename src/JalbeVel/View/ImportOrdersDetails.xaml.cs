@@ -26,7 +26,7 @@ namespace JalbeVel.View
         public List<syncAppTables> _Settings = new List<syncAppTables>();
         public SqlConnection cnn = new SqlConnection();
         private Storyboard spinnerAnimation;
-        private Clases.ApiRest Apis = new Clases.ApiRest(SettingsApp.token);
+        private ApiRest Apis = new ApiRest(SettingsApp.token);
 
         public ImportOrdersDetails()
         {
@@ -267,17 +267,17 @@ namespace JalbeVel.View
 
         private void btnConectar_Click(object sender, RoutedEventArgs e)
         {
-            dataTable = new System.Data.DataTable();
+            dataTable = new DataTable();
             try
             {
 
-                dataTable = new System.Data.DataTable();
+                dataTable = new DataTable();
                 dataTable = ObtenerDatos();
                 gridOrdersDetails.ItemsSource = dataTable.DefaultView;
             }
             catch (Exception Ex)
             {
-                dataTable = new System.Data.DataTable();
+                dataTable = new DataTable();
                 gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                 MessageBox.Show(Ex.Message);
             }
@@ -349,16 +349,16 @@ namespace JalbeVel.View
             if (openFileDialog.ShowDialog() == true)
             {
                 string filePath = openFileDialog.FileName;
-                dataTable = new System.Data.DataTable();
+                dataTable = new DataTable();
                 try
                 {
-                    dataTable = new System.Data.DataTable();
+                    dataTable = new DataTable();
                     dataTable = CargarExcelEnDataTable(filePath);
                     gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                 }
                 catch (Exception Ex)
                 {
-                    dataTable = new System.Data.DataTable();
+                    dataTable = new DataTable();
                     gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                     MessageBox.Show(Ex.Message);
                 }
@@ -522,7 +522,7 @@ namespace JalbeVel.View
                 if (_Settings.Count > 16) _Settings[16].ExcelId = 0;
             }
 
-            Clases.ApiRest Apis = new Clases.ApiRest(Clases.SettingsApp.token);
+            ApiRest Apis = new ApiRest(SettingsApp.token);
             return await Apis.SaveSyncSettingsTable(_Settings);
         }
 
