@@ -397,11 +397,9 @@ namespace JalbeVel.View
         /// </summary>
         private void btnConectar_Click(object sender, RoutedEventArgs e)
         {
-            dataTable = new DataTable();
             try
             {
 
-                dataTable = new DataTable();
                 dataTable = ObtenerDatos();
                 this.gridCustomers.ItemsSource = this.dataTable.DefaultView;
 
@@ -480,11 +478,9 @@ namespace JalbeVel.View
 
                 // Guardar en un DataTable o usarlo directamente
 
-                dataTable = new DataTable();
                 try
                 {
 
-                    dataTable = new DataTable();
                     dataTable = CargarExcelEnDataTable(rutaArchivo);
                     this.gridCustomers.ItemsSource = this.dataTable.DefaultView;
 

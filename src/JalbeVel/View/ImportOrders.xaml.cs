@@ -202,10 +202,8 @@ namespace JalbeVel.View
 
         private void btnConectar_Click(object sender, RoutedEventArgs e)
         {
-            dataTable = new DataTable();
             try
             {
-                dataTable = new DataTable();
                 dataTable = ObtenerDatos();
                 // The grid shows a view of the table, so the combos and the import both read the
                 // same dataTable.
@@ -292,11 +290,9 @@ namespace JalbeVel.View
             if (openFileDialog.ShowDialog() == true)
             {
                 string rutaArchivo = openFileDialog.FileName;
-                dataTable = new DataTable();
 
                 try
                 {
-                    dataTable = new DataTable();
                     // If the file cannot be read, the catch leaves an empty table in the grid and
                     // shows why, and the combos are rebuilt from it.
                     dataTable = CargarExcelEnDataTable(rutaArchivo);

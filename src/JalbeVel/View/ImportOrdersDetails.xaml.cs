@@ -267,11 +267,9 @@ namespace JalbeVel.View
 
         private void btnConectar_Click(object sender, RoutedEventArgs e)
         {
-            dataTable = new DataTable();
             try
             {
 
-                dataTable = new DataTable();
                 dataTable = ObtenerDatos();
                 gridOrdersDetails.ItemsSource = dataTable.DefaultView;
             }
@@ -349,10 +347,8 @@ namespace JalbeVel.View
             if (openFileDialog.ShowDialog() == true)
             {
                 string filePath = openFileDialog.FileName;
-                dataTable = new DataTable();
                 try
                 {
-                    dataTable = new DataTable();
                     dataTable = CargarExcelEnDataTable(filePath);
                     gridOrdersDetails.ItemsSource = dataTable.DefaultView;
                 }
