@@ -1,4 +1,3 @@
-using ApisEntity;
 using System.Collections.Generic;
 
 namespace ApiResponse

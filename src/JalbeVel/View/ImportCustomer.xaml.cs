@@ -1,21 +1,15 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using System.Windows.Media.TextFormatting;
 using ApisEntity;
 using ClosedXML.Excel;
 using JalbeVel.Clases;
 using Microsoft.Win32;
-using Newtonsoft.Json.Linq;
 
 namespace JalbeVel.View
 {

@@ -3,15 +3,12 @@ using ClosedXML.Excel;
 using JalbeVel.Clases;
 using Microsoft.Win32;
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
 namespace JalbeVel.View
